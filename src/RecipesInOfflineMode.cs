@@ -150,7 +150,7 @@ public class RecipesInOfflineMode : MonoBehaviour
 		
 		JSONNode json = JSON.Parse(www.text);
 		
-		recipes.Add(new Recipe((string)json["recipes"][0]["recipe_id"],(string)json["recipes"][0]["title"],(string)json["recipes"][0]["rating"],(string)json["recipes"][0]["thumbnail"],(string)json["recipes"][0]["author"],(string)json["recipes"][0]["author_id"],(string)json["recipes"][0]["author_avatar"],(string)json["recipes"][0]["ranking_title"],(string)json["recipes"][0]["recipe_complexity"],(string)json["recipes"][0]["preparation_minutes"]));
+		recipes.Add(new Recipe((string)json["recipes"][0]["recipe_id"],(string)json["recipes"][0]["title"],(string)json["recipes"][0]["rating"],(string)json["recipes"][0]["thumbnail"],(string)json["recipes"][0]["author"],(string)json["recipes"][0]["author_avatar"],(string)json["recipes"][0]["author_id"],(string)json["recipes"][0]["ranking_title"],(string)json["recipes"][0]["recipe_complexity"],(string)json["recipes"][0]["preparation_minutes"]));
 		
 		Recipe recipe = recipes[recipes.Count-1];
 		
@@ -218,7 +218,7 @@ public class RecipesInOfflineMode : MonoBehaviour
 			
 			for(int i=0;i<json["recipes_per_page"].AsInt;i++)
 			{
-				recipes.Add(new Recipe((string)json["recipes"][i]["recipe_id"],(string)json["recipes"][i]["title"],(string)json["recipes"][i]["rating"],(string)json["recipes"][i]["thumbnail"],(string)json["recipes"][i]["author"],(string)json["recipes"][i]["author_id"],(string)json["recipes"][i]["author_avatar"],(string)json["recipes"][i]["ranking_title"],(string)json["recipes"][i]["recipe_complexity"],(string)json["recipes"][i]["preparation_minutes"]));
+				recipes.Add(new Recipe((string)json["recipes"][i]["recipe_id"],(string)json["recipes"][i]["title"],(string)json["recipes"][i]["rating"],(string)json["recipes"][i]["thumbnail"],(string)json["recipes"][i]["author"],(string)json["recipes"][i]["author_avatar"],(string)json["recipes"][i]["author_id"],(string)json["recipes"][i]["ranking_title"],(string)json["recipes"][i]["recipe_complexity"],(string)json["recipes"][i]["preparation_minutes"]));
 			
 				
 				Recipe recipe = recipes[recipes.Count-1];

@@ -159,8 +159,8 @@ public class Recipe {
 			
 			WWW www = new WWW(author_avatar);	
 			yield return www;
-			DetailsPanelScriptText.recipeTexture = new Texture2D(2, 2);
-			www.LoadImageIntoTexture(DetailsPanelScriptText.recipeTexture);
+			DetailsPanelScriptText.authorTexture = new Texture2D(2, 2);
+			www.LoadImageIntoTexture(DetailsPanelScriptText.authorTexture);
 			www.Dispose();
 		}
 	}
