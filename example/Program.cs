@@ -63,7 +63,7 @@ public static class Program
 					break;
 				}
 				string name = command.Substring(4).Trim();
-				Drawn target = Host.Drawn.LastOrDefault(d => d.text == name || d.texture == name);
+				Drawn target = Host.Drawn.LastOrDefault(d => (d.text ?? string.Empty).Replace("\n", "\\n") == name || d.texture == name);
 				if (target == null)
 					Host.Log("nothing shows " + name);
 				else
@@ -86,7 +86,8 @@ public static class Program
 		}
 	}
 
-	// Presses at the first point, moves to the second in a third of a second and releases there; a tap when they are the same.
+	// Presses at the first point, moves to the second in a third of a second and releases there (a tap when they are
+	// the same), then draws one more frame, so that the screen shows what the release changed.
 	static void Swipe(float x1, float y1, float x2, float y2)
 	{
 		Host.MouseDown(x1, y1);
@@ -97,6 +98,7 @@ public static class Program
 			Host.Frame();
 		}
 		Host.MouseUp(x2, y2);
+		Host.Frame();
 		Host.Frame();
 	}
 }

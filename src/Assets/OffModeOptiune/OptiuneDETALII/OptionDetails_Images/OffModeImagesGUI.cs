@@ -77,7 +77,7 @@ public class OffModeImagesGUI : MonoBehaviour {
 			rectTextImage = new Rect (Screen.width * leftTextImage,Screen.height * topTextImage,Screen.width * widthTextImage,Screen.height * heightTextImage);
 			GUI.Label(rectTextImage,(indexImage + 1) + "/" + recipePictures.Count,rectTextStyle);
 
-		} else if (NavigationScriptGUI.isOnPanel == "image" && recipePictures.Count == 0) {
+		} else if (OffModeAppManagerGUI.isOnDetailsPanel && OffModeNavigationScriptGUI.isOnPanel == "image" && recipePictures.Count == 0) {
 
 			rectImage = new Rect (Screen.width * leftImage, Screen.height * topImage, Screen.width * widthImage, Screen.height * heightImage);
 			GUI.DrawTexture (rectImage, defaultPicture);
