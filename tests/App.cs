@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.Http;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Runtime.CompilerServices;
@@ -35,13 +36,8 @@ public sealed class App : IDisposable
 		}
 	}
 
-	public App(bool offline = false)
-	{
-		Launch(offline);
-	}
-
-	// Starts the app again on the same device, as after closing it: the app's and the engine's statics are new.
-	public void Launch(bool offline = false)
+	// Starts the app on this device (again, as after closing it): the app's and the engine's statics are new.
+	public App Launch(bool offline = false)
 	{
 		foreach (KeyValuePair<FieldInfo, object> initial in initialStatics)
 		{
@@ -54,6 +50,7 @@ public sealed class App : IDisposable
 			options.Add("--offline");
 		Program.Configure(options.ToArray());
 		Host.Frame();
+		return this;
 	}
 
 	public App Do(params string[] commands)
@@ -61,6 +58,20 @@ public sealed class App : IDisposable
 		foreach (string command in commands)
 			Program.Run(command);
 		return this;
+	}
+
+	// Finds the recipe with the search bar and opens its details.
+	public App Open(string search, string title)
+	{
+		return Do("tap Caută", "type " + search, "wait", "tap " + title, "wait");
+	}
+
+	// A call of the web API as the app makes it, for this device.
+	public string Api(string query)
+	{
+		string q = MenuEngine.Encrypt(query + "&device_id=" + Device, MenuEngine.KEY);
+		using (HttpClient client = new HttpClient())
+			return client.GetAsync(Server.Url + "?q=" + Uri.EscapeDataString(q)).Result.Content.ReadAsStringAsync().Result;
 	}
 
 	public bool Shows(string textOrTexture)

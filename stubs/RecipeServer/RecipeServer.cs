@@ -22,6 +22,7 @@ public class RecipeServer : IDisposable
 	readonly Dictionary<string, List<string>> favorites = new Dictionary<string, List<string>>();
 
 	public readonly string Url;
+	public readonly List<string> Calls = new List<string>();
 
 	public RecipeServer(int port)
 	{
@@ -79,8 +80,12 @@ public class RecipeServer : IDisposable
 			{
 				string imageBase = "http://" + context.Request.Url.Authority + "/images/";
 				JsonNode answer;
+				System.Collections.Specialized.NameValueCollection query = Decrypt(context.Request.QueryString["q"]);
 				lock (favorites)
-					answer = Call(Decrypt(context.Request.QueryString["q"]), imageBase, out status);
+				{
+					Calls.Add(query.ToString());
+					answer = Call(query, imageBase, out status);
+				}
 				body = Encoding.UTF8.GetBytes(answer.ToJsonString());
 			}
 		}
