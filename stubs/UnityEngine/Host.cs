@@ -85,9 +85,9 @@ namespace UnityEngine
 			if (pendingLevel >= 0)
 				LoadPendingLevel();
 
-			foreach (MonoBehaviour behaviour in Running())
+			foreach (MonoBehaviour behaviour in behaviours.ToList())
 			{
-				if (!behaviour.started)
+				if (Runs(behaviour) && !behaviour.started)
 				{
 					behaviour.started = true;
 					IEnumerator routine = Send(behaviour, "Start") as IEnumerator;
@@ -95,9 +95,9 @@ namespace UnityEngine
 						behaviour.StartCoroutine(routine);
 				}
 			}
-			foreach (MonoBehaviour behaviour in Running())
+			foreach (MonoBehaviour behaviour in behaviours.ToList())
 			{
-				if (behaviour.started)
+				if (Runs(behaviour) && behaviour.started)
 					Send(behaviour, "Update");
 			}
 			foreach (Coroutine coroutine in coroutines.ToList())
@@ -110,9 +110,9 @@ namespace UnityEngine
 			coroutines.RemoveAll(c => c.done);
 
 			List<KeyValuePair<int, List<Drawn>>> layers = new List<KeyValuePair<int, List<Drawn>>>();
-			foreach (MonoBehaviour behaviour in Running())
+			foreach (MonoBehaviour behaviour in behaviours.ToList())
 			{
-				if (!behaviour.started)
+				if (!Runs(behaviour) || !behaviour.started)
 					continue;
 				drawing = new List<Drawn>();
 				GUI.BeginFrame();
@@ -127,9 +127,10 @@ namespace UnityEngine
 			Time.time += Time.deltaTime;
 		}
 
-		static List<MonoBehaviour> Running()
+		// A behaviour runs while it is alive and enabled on an active object.
+		static bool Runs(MonoBehaviour behaviour)
 		{
-			return behaviours.Where(b => !b.destroyed && b.gameObject.active && b.enabled).ToList();
+			return !behaviour.destroyed && behaviour.gameObject.active && behaviour.enabled;
 		}
 
 		static void LoadPendingLevel()
