@@ -8,7 +8,7 @@ using System.Linq;
 namespace UnityEngine
 {
 	public enum KeyCode { None, Escape }
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+	public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 	public enum TouchScreenKeyboardType { Default }
 
 	public class AsyncOperation

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
 	public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
-	public enum TextAnchor { UpperLeft, MiddleLeft, MiddleCenter }
+	public enum TextAnchor { MiddleLeft, MiddleCenter }
 
 	public class GUIContent
 	{
@@ -72,7 +72,6 @@ namespace UnityEngine
 	{
 		public GUIStyle box = new GUIStyle();
 		public GUIStyle button = new GUIStyle();
-		public GUIStyle label = new GUIStyle();
 		public GUIStyle textArea = new GUIStyle();
 		public GUIStyle horizontalScrollbar = new GUIStyle();
 		public GUIStyle horizontalScrollbarThumb = new GUIStyle();
@@ -83,7 +82,7 @@ namespace UnityEngine
 
 		public GUIStyle GetStyle(string styleName)
 		{
-			return styleName == "Box" ? box : styleName == "Button" ? button : label;
+			return styleName == "Box" ? box : button;
 		}
 	}
 

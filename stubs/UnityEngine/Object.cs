@@ -67,11 +67,6 @@ namespace UnityEngine
 			get { return (Transform)components[0]; }
 		}
 
-		public bool activeSelf
-		{
-			get { return active; }
-		}
-
 		public static GameObject Find(string name)
 		{
 			return Host.objects.FirstOrDefault(o => o.active && !o.destroyed && o.name == name);
