@@ -3,6 +3,7 @@
 // and serves every image as one blank PNG.
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -80,7 +81,7 @@ public class RecipeServer : IDisposable
 			{
 				string imageBase = "http://" + context.Request.Url.Authority + "/images/";
 				JsonNode answer;
-				System.Collections.Specialized.NameValueCollection query = Decrypt(context.Request.QueryString["q"]);
+				NameValueCollection query = Decrypt(context.Request.QueryString["q"]);
 				lock (favorites)
 				{
 					Calls.Add(query.ToString());
@@ -101,7 +102,7 @@ public class RecipeServer : IDisposable
 	}
 
 	// The inverse of MenuEngine.Encrypt: Base64, then the key's bytes XOR-ed in turn.
-	static System.Collections.Specialized.NameValueCollection Decrypt(string q)
+	static NameValueCollection Decrypt(string q)
 	{
 		if (string.IsNullOrEmpty(q))
 			throw new FormatException("missing q");
@@ -122,7 +123,7 @@ public class RecipeServer : IDisposable
 		return data[list].AsArray().FirstOrDefault(n => (string)n["id"] == id);
 	}
 
-	JsonNode Call(System.Collections.Specialized.NameValueCollection query, string imageBase, out int status)
+	JsonNode Call(NameValueCollection query, string imageBase, out int status)
 	{
 		status = 200;
 		string function = query["function"], id = query["id"];
@@ -174,10 +175,12 @@ public class RecipeServer : IDisposable
 		return new JsonObject { ["error"] = "no recipe " + id };
 	}
 
-	JsonNode Page(IEnumerable<JsonNode> recipes, System.Collections.Specialized.NameValueCollection query, string imageBase)
+	JsonNode Page(IEnumerable<JsonNode> recipes, NameValueCollection query, string imageBase)
 	{
 		List<JsonNode> all = recipes.ToList();
-		int page = int.TryParse(query["page"], out page) && page > 0 ? page : 1;
+		int page;
+		if (!int.TryParse(query["page"], out page) || page < 1)
+			page = 1;
 		List<JsonNode> onPage = all.Skip((page - 1) * PageSize).Take(PageSize).ToList();
 		return new JsonObject {
 			["total_results"] = all.Count,
