@@ -134,6 +134,7 @@ public class RecipesInOfflineMode : MonoBehaviour
 			}
 			print(first.FullName);
 			first.Delete(true);
+			recipes.RemoveAll(recipe => recipe.recipe_id == first.Name);
 		}
 	}
 	
@@ -155,6 +156,7 @@ public class RecipesInOfflineMode : MonoBehaviour
 		Recipe recipe = recipes[recipes.Count-1];
 		
 		adress = DownloadRecipes.URL + WWW.EscapeURL(MenuEngine.Encrypt("function=recipe&id="+recipe.recipe_id+"&device_id="+SystemInfo.deviceUniqueIdentifier+"&version="+MenuEngine.VERSION,MenuEngine.KEY));
+		www.Dispose();
 		www = new WWW(adress);
 		yield return www;
 		
@@ -168,7 +170,7 @@ public class RecipesInOfflineMode : MonoBehaviour
 		recipe.description = recipe.description.Replace("<br />","\n");
 		recipe.description = recipe.description.Replace("<br>","\n");
 		recipe.description = recipe.description.Replace("<p>","\n");
-		recipe.description = recipe.description.Replace("<p>",string.Empty);
+		recipe.description = recipe.description.Replace("</p>",string.Empty);
 		
 		for(int i=0;i<jsonSub["ingredients"].AsArray.Count;i++)
 		{
@@ -198,6 +200,11 @@ public class RecipesInOfflineMode : MonoBehaviour
 		WWW www= new WWW(adress);
 		yield return www;
 		
+		if(www.error!=null)
+		{
+			loading = false;
+			yield break;
+		}
 		
 		JSONNode json = JSON.Parse(www.text);
 		
@@ -211,12 +218,19 @@ public class RecipesInOfflineMode : MonoBehaviour
 			
 			adress = DownloadRecipes.URL + WWW.EscapeURL(MenuEngine.Encrypt("function=favorites_list&page="+page+"&device_id="+SystemInfo.deviceUniqueIdentifier+"&version="+MenuEngine.VERSION,MenuEngine.KEY));
 			
+			www.Dispose();
 			www= new WWW(adress);
 			yield return www;
 			
+			if(www.error!=null)
+			{
+				loading = false;
+				yield break;
+			}
+			
 			json = JSON.Parse(www.text);
 			
-			for(int i=0;i<json["recipes_per_page"].AsInt;i++)
+			for(int i=0;i<json["recipes"].AsArray.Count;i++)
 			{
 				recipes.Add(new Recipe((string)json["recipes"][i]["recipe_id"],(string)json["recipes"][i]["title"],(string)json["recipes"][i]["rating"],(string)json["recipes"][i]["thumbnail"],(string)json["recipes"][i]["author"],(string)json["recipes"][i]["author_avatar"],(string)json["recipes"][i]["author_id"],(string)json["recipes"][i]["ranking_title"],(string)json["recipes"][i]["recipe_complexity"],(string)json["recipes"][i]["preparation_minutes"]));
 			
@@ -225,8 +239,15 @@ public class RecipesInOfflineMode : MonoBehaviour
 				
 				
 				adress = DownloadRecipes.URL + WWW.EscapeURL(MenuEngine.Encrypt("function=recipe&id="+recipe.recipe_id+"&device_id="+SystemInfo.deviceUniqueIdentifier+"&version="+MenuEngine.VERSION,MenuEngine.KEY));
+				www.Dispose();
 				www = new WWW(adress);
 				yield return www;
+				
+				if(www.error!=null)
+				{
+					loading = false;
+					yield break;
+				}
 				
 				JSONNode jsonSub = JSON.Parse(www.text);
 				
@@ -237,7 +258,7 @@ public class RecipesInOfflineMode : MonoBehaviour
 				recipe.description = recipe.description.Replace("<br />","\n");
 				recipe.description = recipe.description.Replace("<br>","\n");
 				recipe.description = recipe.description.Replace("<p>","\n");
-				recipe.description = recipe.description.Replace("<p>",string.Empty);
+				recipe.description = recipe.description.Replace("</p>",string.Empty);
 				
 				for(int j=0;j<jsonSub["ingredients"].AsArray.Count;j++)
 				{
@@ -270,6 +291,9 @@ public class RecipesInOfflineMode : MonoBehaviour
 	{
 		List<Recipe> results = new List<Recipe>();
 		string path = Get_Device_File_Path()+"Favorite_Recipes";
+		
+		if (!Directory.Exists(path))
+			return results;
 		
 		string[] directories = Directory.GetDirectories(path);
 		
@@ -456,6 +480,8 @@ public class RecipesInOfflineMode : MonoBehaviour
 				{
 					File.WriteAllText(directoryRecipeImages+"/"+j+".txt","null");
 				}
+				
+				www.Dispose();
 			}
 			
 			string directortRecipeCommentsPath = directoryRecipePath+"/comments";

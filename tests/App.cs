@@ -60,6 +60,21 @@ public sealed class App : IDisposable
 		return this;
 	}
 
+	// Presses and releases in the same frame, as a quick tap on a phone can.
+	public App QuickTap(float x, float y)
+	{
+		Host.MouseDown(x, y);
+		Host.MouseUp(x, y);
+		Host.Frame();
+		Host.Frame();
+		return this;
+	}
+
+	public bool Failed()
+	{
+		return Printed.Any(p => p.StartsWith("Exception"));
+	}
+
 	// Finds the recipe with the search bar and opens its details.
 	public App Open(string search, string title)
 	{

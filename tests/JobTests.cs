@@ -223,12 +223,17 @@ public class JobTests
 	public void Without_connection_the_menu_says_so_and_favorites_open_the_offline_scene()
 	{
 		using App app = new App();
+		app.Api("function=add_favorite&id=2");
 		app.Launch().Do("wait");
 		app.Launch(offline: true).Do("wait");
 		Assert.Equal("Menu", Application.loadedLevelName);
 		AssertShows(app, "Nu aveți acces la Internet, Îl puteți activa pentru accesarea carților de bucate. Rețetele favorite funcționează si offline.");
 		app.Do("tap Rețetele tale favorite");
 		Assert.Equal("OfflineScene", Application.loadedLevelName);
+		app.Do("key Escape", "frames 1");
+		Directory.Delete(Path.Combine(app.Data, "Favorite_Recipes"), true);
+		app.Do("tap Rețetele tale favorite", "frames 1");
+		Assert.Empty(OffModeAppManagerGUI.recipes);
 	}
 
 	[Fact]
@@ -248,6 +253,13 @@ public class JobTests
 		AssertShows(app, "Ioana, 2024-03-01", "Am pus si leustean.");
 		app.Do("tap backBtnStyle");
 		AssertShows(app, "Ciorba de perisoare", "Retetele tale favorite");
+		app.QuickTap(252, 288);
+		AssertShows(app, "25 voturi");
+		app.QuickTap(240, 500);
+		Assert.Equal(Vector2.zero, OffModeDetailsText.scrollPoz);
+		app.Do("tap Comentarii(2)", "tap 240 400").QuickTap(240, 400);
+		Assert.Equal(Vector2.zero, OffModeComments.scrollPosition);
+		app.Do("tap backBtnStyle");
 		app.Do("key Escape", "frames 1");
 		Assert.Equal("Menu", Application.loadedLevelName);
 	}
@@ -256,6 +268,9 @@ public class JobTests
 	public void Startup_without_connection_uses_a_stored_background_and_reaches_the_menu()
 	{
 		using App app = new App();
+		app.Launch(offline: true).Do("wait");
+		Assert.False(app.Shows("Retetele favorite se stocheaza pe device.\n Va rugam asteptati."));
+		Assert.False(app.Failed());
 		app.Launch().Do("wait");
 		app.Launch(offline: true);
 		Assert.Equal("Start", Application.loadedLevelName);

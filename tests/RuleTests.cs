@@ -11,9 +11,11 @@ public class RuleTests
 	public void Past_twenty_favorites_on_the_device_the_oldest_is_dropped()
 	{
 		using App app = new App();
+		app.Api("function=add_favorite&id=1");
 		app.Launch().Do("wait");
 		string favorites = Path.Combine(app.Data, "Favorite_Recipes");
-		for (int i = 0; i < 20; i++)
+		Thread.Sleep(20);
+		for (int i = 1; i < 20; i++)
 		{
 			Directory.CreateDirectory(Path.Combine(favorites, "stored" + i));
 			Thread.Sleep(20);
@@ -21,7 +23,8 @@ public class RuleTests
 		app.Open("sarmale", "Sarmale in foi de varza").Do("tap addToFavoriteTexture", "wait");
 		string[] stored = Directory.GetDirectories(favorites).Select(Path.GetFileName).ToArray();
 		Assert.Equal(20, stored.Length);
-		Assert.DoesNotContain("stored0", stored);
+		Assert.DoesNotContain("1", stored);
+		Assert.Contains("stored1", stored);
 		Assert.Contains("7", stored);
 	}
 

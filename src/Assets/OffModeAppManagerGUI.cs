@@ -240,7 +240,7 @@ public class OffModeAppManagerGUI : MonoBehaviour
 					} else {
 						distance = Vector3.Distance (firstHitPoz, lastHitPoz);
 					}
-					speed = distance / time; //calculates the speed
+					speed = time > 0 ? distance / time : 0; //calculates the speed
 					//calculate the finishPoz so it has a movement when we leave the finger
 					if (firstHitPoz.y > lastHitPoz.y) {
 						finishPoz = new Vector3 (scrollPoz.x, scrollPoz.y - speed, Input.mousePosition.z);

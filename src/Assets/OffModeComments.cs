@@ -93,7 +93,7 @@ public class OffModeComments : MonoBehaviour
 				boxAvatarTexture.fontSize = (Screen.width + Screen.height) / 40;
 
 				if (com.avatarURLisNull) {
-					if (com.name != null) {
+					if (!string.IsNullOrEmpty (com.name)) {
 						GUI.Box (new Rect (0, totalHeight + (Screen.height * 0.005f), Screen.width * 0.11f, Screen.height * 0.06f), com.name [0].ToString ().ToUpper (), boxAvatarTexture);
 					} else {
 						GUI.Box (new Rect (0, totalHeight + (Screen.height * 0.005f), Screen.width * 0.11f, Screen.height * 0.06f), string.Empty, boxAvatarTexture);
@@ -109,7 +109,7 @@ public class OffModeComments : MonoBehaviour
 				float heightOfComment = boxStyle.CalcHeight (helper, Screen.width * 0.68f);
 
 				helper.text = com.name + ", " + com.date;
-				float heightOfNameAndDate = boxStyleNameAndDate.CalcHeight (helper, Screen.width * 0.73f);
+				float heightOfNameAndDate = boxStyleNameAndDate.CalcHeight (helper, Screen.width * 0.68f);
 
 				GUI.Label (new Rect (Screen.width * 0.13f, totalHeight, Screen.width * 0.68f, heightOfNameAndDate), helper.text, boxStyleNameAndDate);
 
@@ -192,7 +192,7 @@ public class OffModeComments : MonoBehaviour
 				} else {
 					distance = Vector3.Distance (firstHitPoz, lastHitPoz);
 				}
-				speed = distance / time; //calculates the speed
+				speed = time > 0 ? distance / time : 0; //calculates the speed
 				//calculate the finishPoz so it has a movement when we leave the finger
 				if (firstHitPoz.y > lastHitPoz.y) {
 					finishPoz = new Vector3 (scrollPosition.x, scrollPosition.y - speed, Input.mousePosition.z);

@@ -127,8 +127,8 @@ public class OffModeNavigationScriptGUI : MonoBehaviour
 						GUI.DrawTexture (rectBgTop, bgTopTexture);
 						GUI.DrawTexture (rectBg, bgTexture);
 
-						GUI.Label (titleRect, titleText, titleTextStyle);
 						titleTextStyle.fontSize = (Screen.width + Screen.height) / 50;
+						GUI.Label (titleRect, titleText, titleTextStyle);
 
 						if (GUI.Button (recipeBtnRect, string.Empty, recipeBtnStyle)) {
 							recipeBtnStyle.normal.textColor = Color.white;	
