@@ -60,7 +60,7 @@ public class SearchGUI : MonoBehaviour
 				input = keyboard.text;
 				
 				transform.GetComponent<DownloadRecipes>().StopAllCoroutines();
-				StartCoroutine (DownloadRecipes.Download_Search(input,1));
+				transform.GetComponent<DownloadRecipes>().StartCoroutine (DownloadRecipes.Download_Search(input,1));
 			}
 		}
 		

@@ -37,7 +37,7 @@ public sealed class App : IDisposable
 	}
 
 	// Starts the app on this device (again, as after closing it): the app's and the engine's statics are new.
-	public App Launch(bool offline = false)
+	public App Launch(bool offline = false, string api = null)
 	{
 		foreach (KeyValuePair<FieldInfo, object> initial in initialStatics)
 		{
@@ -45,7 +45,7 @@ public sealed class App : IDisposable
 			initial.Key.SetValue(null, shared ? initial.Value : Activator.CreateInstance(initial.Value.GetType()));
 		}
 		Host.Log = Printed.Add;
-		List<string> options = new List<string> { "--data", Data, "--device", Device, "--api", Server.Url + "?q=" };
+		List<string> options = new List<string> { "--data", Data, "--device", Device, "--api", api ?? Server.Url + "?q=" };
 		if (offline)
 			options.Add("--offline");
 		Program.Configure(options.ToArray());

@@ -89,6 +89,10 @@ public class JobTests
 		AssertShows(app, "500 g carne tocata", "Se formeaza perisoarele.\nSe fierb legumele si se adauga borsul.");
 		app.Do("tap 400 180");
 		Assert.Contains(Host.Drawn, d => d.kind == "slider" && d.text == "45");
+		app.Do("key Escape").QuickTap(252, 288).Do("wait");
+		AssertShows(app, "25 voturi");
+		app.QuickTap(240, 500);
+		AssertShows(app, "25 voturi");
 	}
 
 	[Fact]
@@ -101,6 +105,9 @@ public class JobTests
 		AssertShows(app, "2/3");
 		app.Do("tap btnLeftStyle", "tap btnLeftStyle");
 		AssertShows(app, "3/3");
+		Texture2D shown = DetailsImagesGUI.recipePictures[0];
+		app.Do("key Escape", "tap caută", "type papanasi", "wait", "tap Papanasi cu dulceata", "wait");
+		Assert.True(shown == null);
 	}
 
 	[Fact]
@@ -111,6 +118,8 @@ public class JobTests
 		AssertShows(app, "Ioana, 2024-03-01", "Foarte buna, exact ca la bunica!", "Dan, 2024-03-05", "Am pus si leustean.");
 		Assert.Contains(Host.Drawn, d => d.kind == "box" && d.text == string.Empty && d.texture == "64x64");
 		Assert.Contains(Host.Drawn, d => d.kind == "box" && d.text == "D" && d.texture == "1x1");
+		app.QuickTap(240, 400);
+		AssertShows(app, "Ioana, 2024-03-01");
 	}
 
 	[Fact]
@@ -256,9 +265,9 @@ public class JobTests
 		app.QuickTap(252, 288);
 		AssertShows(app, "25 voturi");
 		app.QuickTap(240, 500);
-		Assert.Equal(Vector2.zero, OffModeDetailsText.scrollPoz);
-		app.Do("tap Comentarii(2)", "tap 240 400").QuickTap(240, 400);
-		Assert.Equal(Vector2.zero, OffModeComments.scrollPosition);
+		AssertShows(app, "25 voturi");
+		app.Do("tap Comentarii(2)").QuickTap(240, 400);
+		AssertShows(app, "Ioana, 2024-03-01");
 		app.Do("tap backBtnStyle");
 		app.Do("key Escape", "frames 1");
 		Assert.Equal("Menu", Application.loadedLevelName);
@@ -277,6 +286,8 @@ public class JobTests
 		app.Do("wait");
 		Assert.Equal("Menu", Application.loadedLevelName);
 		Assert.Equal("64x64", Host.Drawn[0].texture);
+		app.Launch(api: "http://localhost:1/?q=").Do("wait");
+		Assert.Equal("Menu", Application.loadedLevelName);
 	}
 
 	[Fact]

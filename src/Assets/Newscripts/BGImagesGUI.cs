@@ -27,6 +27,7 @@ public class BGImagesGUI : MonoBehaviour {
 								} else {
 										staticBG = defaultBG;
 								}
+								defaultBG = staticBG;
 								done = true;
 						} 
 						else {
@@ -63,20 +64,21 @@ public class BGImagesGUI : MonoBehaviour {
 		var json = JSON.Parse(www.text); 
 		www.Dispose();
 		
-		for(int i=0;i<json["images"].AsArray.Count;i++) {	
+		for(int i=0;json != null && i<json["images"].AsArray.Count;i++) {	
 			if(i < Enumerable.Count(backgrounds))
 			{				
-				int version = int.Parse(File.ReadAllText(backgrounds[i] + "/version.txt"));
+				int version = int.Parse(File.ReadAllText(path + "/bg_" + i + "/version.txt"));
 				
 				if(version < json["images"][i]["version"].AsInt)
 				{		
 					www = new WWW(json["images"][i]["src"]);
 					yield return www;	
-					byte[] bytes = www.texture.EncodeToJPG();			
-					File.WriteAllBytes(backgrounds[i] + "/src.txt", bytes);
-					File.WriteAllText(backgrounds[i] + "/version.txt", json["images"][i]["version"]);
+					Texture2D photo = www.texture;
+					byte[] bytes = photo.EncodeToJPG();			
+					File.WriteAllBytes(path + "/bg_" + i + "/src.txt", bytes);
+					File.WriteAllText(path + "/bg_" + i + "/version.txt", json["images"][i]["version"]);
 					
-					Destroy(www.texture);
+					Destroy(photo);
 					www.Dispose();
 				}	
 			}
@@ -85,13 +87,14 @@ public class BGImagesGUI : MonoBehaviour {
 				www = new WWW(json["images"][i]["src"]);
 				yield return www;	
 				
-				byte[] bytes = www.texture.EncodeToJPG();
+				Texture2D photo = www.texture;
+				byte[] bytes = photo.EncodeToJPG();
 				
 				Directory.CreateDirectory(path + "/bg_" + i);			
 				File.WriteAllBytes(path + "/bg_" + i + "/src.txt", bytes);
 				File.WriteAllText(path + "/bg_" + i + "/version.txt", json["images"][i]["version"]);
 				
-				Destroy(www.texture);
+				Destroy(photo);
 				www.Dispose();
 			}							
 		}

@@ -54,6 +54,7 @@ public class Comment {
 				yield break;
 			}
 		}
+		www.Dispose();
 
 		// Put default avatar picture
 		if(avatar == null || avatar.name == "defaultAvatar")

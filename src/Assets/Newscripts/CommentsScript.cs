@@ -131,7 +131,7 @@ public class CommentsScript : MonoBehaviour {
 
 				if(comment.avatarURLisNull == true)
 				{
-					if(comment.name != null)
+					if(!string.IsNullOrEmpty(comment.name))
 					{
 						GUI.Box(new Rect(0, size + 0.005f * Screen.height, Screen.width * 0.11f, Screen.height * 0.06f), comment.name[0].ToString().ToUpper(), 
 					        boxAvatarTexture);
@@ -153,7 +153,7 @@ public class CommentsScript : MonoBehaviour {
 				float height = boxStyle.CalcHeight (label, Screen.width * 0.68f);
 				
 				label.text = comment.name + ", " + comment.date;
-				float heightBox = boxStyleNameAndDate.CalcHeight(label, Screen.width * 0.73f);
+				float heightBox = boxStyleNameAndDate.CalcHeight(label, Screen.width * 0.68f);
 				
 				GUI.Label(new Rect(Screen.width * 0.13f, size, 
 				                      Screen.width * 0.68f, heightBox), 
@@ -269,7 +269,7 @@ public class CommentsScript : MonoBehaviour {
 				{
 					distance = Vector3.Distance(firstHitPoz, lastHitPoz);
 				}
-				speed = distance / time;
+				speed = time > 0 ? distance / time : 0;
 				
 				if( firstHitPoz.y > lastHitPoz.y )
 				{

@@ -173,8 +173,10 @@ public class Recipe {
 		yield return www;
 
 		var json = JSON.Parse(www.text);
+		www.Dispose();
 
-		rating = json["rating"];
+		if(json != null)
+			rating = json["rating"];
 	}
 
 	public string Get_All()

@@ -26,6 +26,9 @@ public class DownloadRecipeDetails : MonoBehaviour
 	{
 		defaultAvatar = Resources.Load ("defaultAvatar") as Texture2D;
 		DetailsPanelScriptText.ingredients.Clear();
+		foreach (Texture2D recipePicture in DetailsImagesGUI.recipePictures) {
+			Destroy (recipePicture);
+		}
 		DetailsImagesGUI.recipePictures.Clear();
 		CommentsScript.comments.Clear();
 
@@ -48,6 +51,7 @@ public class DownloadRecipeDetails : MonoBehaviour
 		}
 
 		JSONNode json = JSON.Parse(www.text);
+		www.Dispose();
 		if (json == null) {
 			routinesDownloadDetailsRunning = "isNotRunning";
 			yield break;

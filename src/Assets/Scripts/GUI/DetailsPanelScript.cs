@@ -385,7 +385,7 @@ public class DetailsPanelScriptText : MonoBehaviour
 					distance = Vector3.Distance (firstHitPoz, lastHitPoz);
 
 				}
-				speed = distance / time;
+				speed = time > 0 ? distance / time : 0;
 
 				if (firstHitPoz.y > lastHitPoz.y) {
 					finishPoz = new Vector3 (scrollPoz.x, scrollPoz.y - speed, Input.mousePosition.z);

@@ -32,7 +32,7 @@ public class DownloadAdds : MonoBehaviour {
 		
 		JSONNode json = JSON.Parse (www.text);
 
-		for (int i=0; i<json["ads"].AsArray.Count; ++i) {
+		for (int i=0; json != null && i<json["ads"].AsArray.Count; ++i) {
 			adds.Add(new Advertisement(json["ads"][i]["text"] , json["ads"][i]["url"]));
 		}
 

@@ -63,6 +63,7 @@ public class DownloadRecipes : MonoBehaviour {
 		ApplicationManagerGUI.internet = www.error == null;
 
 		JSONNode json = JSON.Parse(www.text);
+		www.Dispose();
 		if (json == null || query != listQuery) {
 			yield break;
 		}
@@ -77,7 +78,6 @@ public class DownloadRecipes : MonoBehaviour {
 			ApplicationManagerGUI.recipes.Add(new Recipe(recipe["recipe_id"], recipe["title"], recipe["rating"], recipe["thumbnail"], recipe["author"],
 				recipe["author_avatar"], recipe["author_id"], recipe["ranking_title"], recipe["recipe_complexity"], recipe["preparation_minutes"]));
 		}
-		www.Dispose();
 	}
 
 	public static IEnumerator Download_Recommendation()
@@ -111,6 +111,7 @@ public class DownloadRecipes : MonoBehaviour {
 		ApplicationManagerGUI.internet = www.error == null;
 
 		JSONNode json = JSON.Parse(www.text);
+		www.Dispose();
 		if (json == null || listQuery != "function=books") {
 			yield break;
 		}
@@ -120,7 +121,6 @@ public class DownloadRecipes : MonoBehaviour {
 			JSONNode book = json["books"][i];
 			ApplicationManagerGUI.recipes.Add(new Recipe(book["title"], book["thumbnail"], book["description"], book["download_url"]));
 		}
-		www.Dispose();
 	}
 
 	public static IEnumerator Check_If_Is_Already_In_Favorite_List(string id)

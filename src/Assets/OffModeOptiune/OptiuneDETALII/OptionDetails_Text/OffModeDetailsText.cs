@@ -116,8 +116,8 @@ public class OffModeDetailsText : MonoBehaviour {
 				if (recipeTexture != null)
 				{
 				
-					if (DetailsImagesGUI.recipePictures.Count > 0) {
-						GUI.DrawTexture (new Rect(Screen.width * leftRecText, Screen.height * topRecText, Screen.width * widthRecText, Screen.height * heightRecText),DetailsImagesGUI.recipePictures[0],ScaleMode.ScaleToFit);
+					if (OffModeImagesGUI.recipePictures.Count > 0) {
+						GUI.DrawTexture (new Rect(Screen.width * leftRecText, Screen.height * topRecText, Screen.width * widthRecText, Screen.height * heightRecText),OffModeImagesGUI.recipePictures[0],ScaleMode.ScaleToFit);
 					} else {
 						GUI.DrawTexture (new Rect(Screen.width * leftRecText, Screen.height * topRecText, Screen.width * widthRecText, Screen.height * heightRecText),recipeTexture,ScaleMode.ScaleToFit);
 					}

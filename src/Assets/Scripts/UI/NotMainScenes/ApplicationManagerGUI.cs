@@ -140,7 +140,7 @@ public class ApplicationManagerGUI : MonoBehaviour
     void Start()
     {
         randomColors = DETAILS_PANEL.GetComponent<CommentsScript>().colors;
-        StartCoroutine(DownloadRecipes.Download_Recommendation());
+        transform.GetComponent<DownloadRecipes>().StartCoroutine(DownloadRecipes.Download_Recommendation());
         rectToScroll = new Rect(Screen.width * left, Screen.height * top, Screen.width * width, Screen.height * height);
 
         behindBarTexture = new Texture2D(1, 1);
@@ -216,7 +216,7 @@ public class ApplicationManagerGUI : MonoBehaviour
                 SearchGUI.search = false;
                 futureLeftNavigationHead = startLeftHome;
                 BooksDetailsScript.showDetailsAboutBook = false;
-                StartCoroutine(DownloadRecipes.Download_Recommendation());
+                transform.GetComponent<DownloadRecipes>().StartCoroutine(DownloadRecipes.Download_Recommendation());
                 DETAILS_PANEL.SetActive(false);
                 NavigationScriptGUI.isInFavorite = string.Empty;
                 Application.LoadLevel(Application.loadedLevel);
@@ -248,7 +248,7 @@ public class ApplicationManagerGUI : MonoBehaviour
                 SearchGUI.search = false;
                 futureLeftNavigationHead = startLeftFavorite;
                 BooksDetailsScript.showDetailsAboutBook = false;
-                StartCoroutine(DownloadRecipes.Download_Favorite(1));
+                transform.GetComponent<DownloadRecipes>().StartCoroutine(DownloadRecipes.Download_Favorite(1));
                 DETAILS_PANEL.SetActive(false);
                 NavigationScriptGUI.isInFavorite = string.Empty;
             }
@@ -265,7 +265,7 @@ public class ApplicationManagerGUI : MonoBehaviour
                 futureLeftNavigationHead = startLeftBook;
                 BooksDetailsScript.showDetailsAboutBook = false;
                 DETAILS_PANEL.SetActive(false);
-                StartCoroutine(DownloadRecipes.Download_Books());
+                transform.GetComponent<DownloadRecipes>().StartCoroutine(DownloadRecipes.Download_Books());
                 NavigationScriptGUI.isInFavorite = string.Empty;
             }
             if (GUI.Button(new Rect(Screen.width * startLeftAbout, Screen.height * topButtons, Screen.width * widthButtons, Screen.height * heightButtons), "despre", aboutStyle))
@@ -371,7 +371,7 @@ public class ApplicationManagerGUI : MonoBehaviour
                         header = "favorite";
                         SearchGUI.search = false;
                         futureLeftNavigationHead = startLeftFavorite;
-                        StartCoroutine(DownloadRecipes.Download_Favorite(1));
+                        transform.GetComponent<DownloadRecipes>().StartCoroutine(DownloadRecipes.Download_Favorite(1));
                         DETAILS_PANEL.SetActive(false);
                     }
                     else
@@ -394,7 +394,7 @@ public class ApplicationManagerGUI : MonoBehaviour
                     header = "book";
                     SearchGUI.search = false;
                     futureLeftNavigationHead = startLeftBook;
-                    StartCoroutine(DownloadRecipes.Download_Books());
+                    transform.GetComponent<DownloadRecipes>().StartCoroutine(DownloadRecipes.Download_Books());
                     NavigationScriptGUI.isInFavorite = string.Empty;
                 }
                 GUI.DrawTexture(new Rect(Screen.width * leftHomePageIcons, Screen.height * 0.195f, Screen.width * widthHomePageIcons, Screen.height * heightHomePageIcons), bookStyle.normal.background);
@@ -417,7 +417,7 @@ public class ApplicationManagerGUI : MonoBehaviour
                         }
 
                         if (GUI.Button(new Rect(Screen.width * leftBtnAddLeft, startH + add / 2f - Screen.height * heightBtnAddLeft / 2f,
-                            Screen.width * widthBtnAddLeft, Screen.height * heightBtnAddLeft), string.Empty, addBtnLeftStyle))
+                            Screen.width * widthBtnAddLeft, Screen.height * heightBtnAddLeft), string.Empty, addBtnLeftStyle) && !pressedExit)
                         {
                             DownloadAdds.index--;
                             DownloadAdds.index = DownloadAdds.index < 0 ? DownloadAdds.adds.Count - 1 : DownloadAdds.index;
@@ -628,7 +628,7 @@ public class ApplicationManagerGUI : MonoBehaviour
                     {
                         distance = Vector3.Distance(firstHitPoz, lastHitPoz);
                     }
-                    speed = distance / time;
+                    speed = time > 0 ? distance / time : 0;
 
                     if (firstHitPoz.y > lastHitPoz.y)
                     {
@@ -724,7 +724,7 @@ public class ApplicationManagerGUI : MonoBehaviour
                 scrollPoz = Vector2.zero;
                 header = "recommendation";
                 futureLeftNavigationHead = startLeftHome;
-                StartCoroutine(DownloadRecipes.Download_Recommendation());
+                transform.GetComponent<DownloadRecipes>().StartCoroutine(DownloadRecipes.Download_Recommendation());
                 isInHomePage = true;
                 Application.LoadLevel(Application.loadedLevel);
             }

@@ -153,6 +153,7 @@ public class NavigationScriptGUI : MonoBehaviour {
 				GUI.DrawTexture (rectBgTop, bgTopTexture);
 				GUI.DrawTexture (rectBg, bgTexture);
 			
+				titleTextStyle.fontSize = (Screen.width + Screen.height) / 50;
 				GUI.Label (titleRect, NavigationScriptGUI.titleText, titleTextStyle);
 			
 				if (NavigationScriptGUI.isInFavorite == "true") {
@@ -242,7 +243,6 @@ public class NavigationScriptGUI : MonoBehaviour {
 				}
 				
 				addToFavMsgStyle.fontSize = (Screen.width + Screen.height) / 50;
-				titleTextStyle.fontSize = (Screen.width + Screen.height) / 50;
 			
 				if (GUI.Button (recipeBtnRect, string.Empty, recipeBtnStyle)) {
 					recipeBtnStyle.normal.textColor = Color.white;
@@ -328,7 +328,7 @@ public class NavigationScriptGUI : MonoBehaviour {
 	
 	void Check_The_Swipe ()
 	{
-		if (Input.GetMouseButton (0)) {
+		if (Input.GetMouseButton (0) || Input.GetMouseButtonUp (0)) {
 			lastPoZX = Input.mousePosition.x/Screen.width;
 		}
 	

@@ -272,7 +272,7 @@ public class OffModeNavigationScriptGUI : MonoBehaviour
 
     void Check_The_Swipe()
     {
-        if (Input.GetMouseButton(0))
+        if (Input.GetMouseButton(0) || Input.GetMouseButtonUp(0))
         {
             lastPoZX = Input.mousePosition.x / Screen.width;
         }
