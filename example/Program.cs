@@ -48,7 +48,7 @@ public static class Program
 						System.Threading.Thread.Sleep(30);
 				}
 				break;
-			case "frames":
+			case "frames" when numbers.Length == 1:
 				for (int i = 0; i < numbers[0]; i++)
 					Host.Frame();
 				break;
@@ -56,7 +56,7 @@ public static class Program
 				foreach (Drawn element in Host.Drawn)
 					Host.Log(element.ToString());
 				break;
-			case "tap":
+			case "tap" when words.Length > 1:
 				if (words.Length == 3 && !numbers.Contains(float.NaN))
 				{
 					Swipe(numbers[0], numbers[1], numbers[0], numbers[1]);
@@ -69,14 +69,14 @@ public static class Program
 				else
 					Swipe(target.rect.x + target.rect.width / 2, target.rect.y + target.rect.height / 2, target.rect.x + target.rect.width / 2, target.rect.y + target.rect.height / 2);
 				break;
-			case "swipe":
+			case "swipe" when numbers.Length == 4:
 				Swipe(numbers[0], numbers[1], numbers[2], numbers[3]);
 				break;
 			case "type":
 				Host.Type(command.Substring(4).Trim());
 				Host.Frame();
 				break;
-			case "key":
+			case "key" when words.Length == 2 && Enum.IsDefined(typeof(KeyCode), words[1]):
 				Host.KeyUp((KeyCode)Enum.Parse(typeof(KeyCode), words[1]));
 				Host.Frame();
 				break;
