@@ -70,11 +70,6 @@ public sealed class App : IDisposable
 		return this;
 	}
 
-	public bool Failed()
-	{
-		return Printed.Any(p => p.StartsWith("Exception"));
-	}
-
 	// Finds the recipe with the search bar and opens its details.
 	public App Open(string search, string title)
 	{

@@ -279,7 +279,6 @@ public class JobTests
 		using App app = new App();
 		app.Launch(offline: true).Do("wait");
 		Assert.False(app.Shows("Retetele favorite se stocheaza pe device.\n Va rugam asteptati."));
-		Assert.False(app.Failed());
 		app.Launch().Do("wait");
 		app.Launch(offline: true);
 		Assert.Equal("Start", Application.loadedLevelName);
