@@ -151,7 +151,7 @@ public class RecipesInOfflineMode : MonoBehaviour
 		
 		JSONNode json = JSON.Parse(www.text);
 		
-		recipes.Add(new Recipe((string)json["recipes"][0]["recipe_id"],(string)json["recipes"][0]["title"],(string)json["recipes"][0]["rating"],(string)json["recipes"][0]["thumbnail"],(string)json["recipes"][0]["author"],(string)json["recipes"][0]["author_avatar"],(string)json["recipes"][0]["author_id"],(string)json["recipes"][0]["ranking_title"],(string)json["recipes"][0]["recipe_complexity"],(string)json["recipes"][0]["preparation_minutes"]));
+		recipes.Add(new Recipe(json["recipes"][0]["recipe_id"],json["recipes"][0]["title"],json["recipes"][0]["rating"],json["recipes"][0]["thumbnail"],json["recipes"][0]["author"],json["recipes"][0]["author_avatar"],json["recipes"][0]["author_id"],json["recipes"][0]["ranking_title"],json["recipes"][0]["recipe_complexity"],json["recipes"][0]["preparation_minutes"]));
 		
 		Recipe recipe = recipes[recipes.Count-1];
 		
@@ -163,9 +163,9 @@ public class RecipesInOfflineMode : MonoBehaviour
 		
 		JSONNode jsonSub = JSON.Parse(www.text);
 		
-		recipe.votes_no = (string)jsonSub["votes_no"];
-		recipe.category = (string)jsonSub["category"];
-		recipe.description = (string)jsonSub["description"];
+		recipe.votes_no = jsonSub["votes_no"];
+		recipe.category = jsonSub["category"];
+		recipe.description = jsonSub["description"];
 		
 		recipe.description = recipe.description.Replace("<br />","\n");
 		recipe.description = recipe.description.Replace("<br>","\n");
@@ -174,18 +174,18 @@ public class RecipesInOfflineMode : MonoBehaviour
 		
 		for(int i=0;i<jsonSub["ingredients"].AsArray.Count;i++)
 		{
-			recipe.ingredients.Add((string)jsonSub["ingredients"][i]);
+			recipe.ingredients.Add(jsonSub["ingredients"][i]);
 		}
 		
 		for(int i=0;i<jsonSub["comments"].AsArray.Count;i++)
 		{
-			recipe.comments.Add(new Comment((string)jsonSub["comments"][i]["comment_author"],(string)jsonSub["comments"][i]["comment_date"],(string)jsonSub["comments"][i]["comment"]));
-			recipe.comments[recipe.comments.Count-1].avatarURL = (string)jsonSub["comments"][i]["avatar"];
+			recipe.comments.Add(new Comment(jsonSub["comments"][i]["comment_author"],jsonSub["comments"][i]["comment_date"],jsonSub["comments"][i]["comment"]));
+			recipe.comments[recipe.comments.Count-1].avatarURL = jsonSub["comments"][i]["avatar"];
 		}
 		
 		for(int i=0;i<jsonSub["photos"].AsArray.Count;i++)
 		{
-			recipe.imagesURL.Add((string)jsonSub["photos"].AsArray[i]);
+			recipe.imagesURL.Add(jsonSub["photos"].AsArray[i]);
 		}
 		
 		www.Dispose();
@@ -232,7 +232,7 @@ public class RecipesInOfflineMode : MonoBehaviour
 			
 			for(int i=0;i<json["recipes"].AsArray.Count;i++)
 			{
-				recipes.Add(new Recipe((string)json["recipes"][i]["recipe_id"],(string)json["recipes"][i]["title"],(string)json["recipes"][i]["rating"],(string)json["recipes"][i]["thumbnail"],(string)json["recipes"][i]["author"],(string)json["recipes"][i]["author_avatar"],(string)json["recipes"][i]["author_id"],(string)json["recipes"][i]["ranking_title"],(string)json["recipes"][i]["recipe_complexity"],(string)json["recipes"][i]["preparation_minutes"]));
+				recipes.Add(new Recipe(json["recipes"][i]["recipe_id"],json["recipes"][i]["title"],json["recipes"][i]["rating"],json["recipes"][i]["thumbnail"],json["recipes"][i]["author"],json["recipes"][i]["author_avatar"],json["recipes"][i]["author_id"],json["recipes"][i]["ranking_title"],json["recipes"][i]["recipe_complexity"],json["recipes"][i]["preparation_minutes"]));
 			
 				
 				Recipe recipe = recipes[recipes.Count-1];
@@ -251,9 +251,9 @@ public class RecipesInOfflineMode : MonoBehaviour
 				
 				JSONNode jsonSub = JSON.Parse(www.text);
 				
-				recipe.votes_no = (string)jsonSub["votes_no"];
-				recipe.category = (string)jsonSub["category"];
-				recipe.description = (string)jsonSub["description"];
+				recipe.votes_no = jsonSub["votes_no"];
+				recipe.category = jsonSub["category"];
+				recipe.description = jsonSub["description"];
 				
 				recipe.description = recipe.description.Replace("<br />","\n");
 				recipe.description = recipe.description.Replace("<br>","\n");
@@ -262,18 +262,18 @@ public class RecipesInOfflineMode : MonoBehaviour
 				
 				for(int j=0;j<jsonSub["ingredients"].AsArray.Count;j++)
 				{
-					recipe.ingredients.Add((string)jsonSub["ingredients"][j]);
+					recipe.ingredients.Add(jsonSub["ingredients"][j]);
 				}
 				
 				for(int j=0;j<jsonSub["comments"].AsArray.Count;j++)
 				{
-					recipe.comments.Add(new Comment((string)jsonSub["comments"][j]["comment_author"],(string)jsonSub["comments"][j]["comment_date"],(string)jsonSub["comments"][j]["comment"]));
-					recipe.comments[recipe.comments.Count-1].avatarURL = (string)jsonSub["comments"][j]["avatar"];
+					recipe.comments.Add(new Comment(jsonSub["comments"][j]["comment_author"],jsonSub["comments"][j]["comment_date"],jsonSub["comments"][j]["comment"]));
+					recipe.comments[recipe.comments.Count-1].avatarURL = jsonSub["comments"][j]["avatar"];
 				}
 				
 				for(int j=0;j<jsonSub["photos"].AsArray.Count;j++)
 				{
-					recipe.imagesURL.Add((string)jsonSub["photos"].AsArray[j]);
+					recipe.imagesURL.Add(jsonSub["photos"].AsArray[j]);
 				}
 				
 				www.Dispose();

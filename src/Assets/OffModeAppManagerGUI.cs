@@ -146,7 +146,7 @@ public class OffModeAppManagerGUI : MonoBehaviour
 
 			for (int i = rowsToRenderToTheMinFor3; i < rowsToRenderToTheMaxFor3; i++) {
 				//compute the area of the panel
-				Rect rectPanel = new Rect (new Rect (Screen.width * leftPanel, Screen.height * topPanel + distanceToTheFirstRow, Screen.width * widhtPanel, Screen.height * heightPanel));
+				Rect rectPanel = new Rect (Screen.width * leftPanel, Screen.height * topPanel + distanceToTheFirstRow, Screen.width * widhtPanel, Screen.height * heightPanel);
 				//if mouse down is reached in area to scroll tell that the button was pressed
 				if (Input.GetMouseButtonDown (0) && wasClick == false) {
 					newClick = true;
@@ -281,8 +281,7 @@ public class OffModeAppManagerGUI : MonoBehaviour
 			}
 			//move the scroll view with the remaining speed
 			if (speed != 0) {
-				Vector3 newPoz = Vector3.MoveTowards ((Vector3)scrollPoz, finishPoz, (speed) * Time.deltaTime); //move our movement to the finish position
-				scrollPoz = newPoz;	
+				scrollPoz = Vector3.MoveTowards (scrollPoz, finishPoz, speed * Time.deltaTime); //move our movement to the finish position
 				lastScrollPoz = scrollPoz.y; //save the scroll y
 				speed = Mathf.Lerp (speed, 0, Time.deltaTime); //lerp the speed of the scrolling , a deceleration
 			}

@@ -82,7 +82,7 @@ public class OffModeComments : MonoBehaviour
 
 			GUI.depth = -10;
 
-			rectMainView = new Rect (Screen.width * left, Screen.height * top, Screen.width * 1, Screen.height * height); //max rect area in which the comments can up or down
+			rectMainView = new Rect (Screen.width * left, Screen.height * top, Screen.width, Screen.height * height); //max rect area in which the comments can up or down
 			scrollPosition = GUI.BeginScrollView (rectMainView, scrollPosition, new Rect (0, 0, Screen.width * width, heightScrollView));
 
 			boxStyle.fontSize = (Screen.width + Screen.height) / 50;
@@ -202,8 +202,7 @@ public class OffModeComments : MonoBehaviour
 			}
 			//move the scroll view with the remaining speed
 			if (speed != 0 && !move) {
-				Vector3 newPoz = Vector3.MoveTowards ((Vector3)scrollPosition, finishPoz, speed * Time.deltaTime); //move our movement to the finish position
-				scrollPosition = newPoz;	
+				scrollPosition = Vector3.MoveTowards (scrollPosition, finishPoz, speed * Time.deltaTime); //move our movement to the finish position
 				lastScrollPoz = scrollPosition.y; //save the scroll y
 				speed = Mathf.Lerp (speed, 0, Time.deltaTime); //lerp the speed of the scrolling , a deceleration
 			}

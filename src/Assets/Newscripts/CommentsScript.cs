@@ -115,7 +115,7 @@ public class CommentsScript : MonoBehaviour {
 		{
 			GUI.depth = -10;
 			
-			rectMainView = new Rect (Screen.width * left, Screen.height * top, (float)(Screen.width * 1), Screen.height * height);
+			rectMainView = new Rect (Screen.width * left, Screen.height * top, Screen.width, Screen.height * height);
 			scrollPosition = GUI.BeginScrollView (rectMainView, scrollPosition, 
 			                                      new Rect (0, 0, Screen.width * width, heightScrollView));
 			
@@ -232,7 +232,7 @@ public class CommentsScript : MonoBehaviour {
 			}
 			if(Input.GetMouseButtonDown(0))
 			{
-				Vector2 mousePos = (Vector2)Input.mousePosition;
+				Vector2 mousePos = Input.mousePosition;
 				mousePos.y = Screen.height - mousePos.y;
 
 				if(rectMainView.Contains (GUIUtility.ScreenToGUIPoint(mousePos)))
@@ -283,8 +283,7 @@ public class CommentsScript : MonoBehaviour {
 			
 			if(speed != 0 && move == false)
 			{
-				Vector3 poz = Vector3.MoveTowards(scrollPosition, finishPoz, speed * Time.deltaTime);
-				scrollPosition = poz;
+				scrollPosition = Vector3.MoveTowards(scrollPosition, finishPoz, speed * Time.deltaTime);
 				lastScrollPoz = scrollPosition.y;
 				
 				speed = Mathf.Lerp(speed, 0, Time.deltaTime);

@@ -57,8 +57,8 @@ public class DownloadRecipeDetails : MonoBehaviour
 			yield break;
 		}
 
-		ApplicationManagerGUI.recipes[ApplicationManagerGUI.indexOfRecipeWasPressed].author_id = (string)json["author_id"];
-		ApplicationManagerGUI.recipes[ApplicationManagerGUI.indexOfRecipeWasPressed].category_id = (string)json["category_id"];
+		ApplicationManagerGUI.recipes[ApplicationManagerGUI.indexOfRecipeWasPressed].author_id = json["author_id"];
+		ApplicationManagerGUI.recipes[ApplicationManagerGUI.indexOfRecipeWasPressed].category_id = json["category_id"];
 
 		int votes_number = json ["votes_no"].AsInt;
 
@@ -69,12 +69,12 @@ public class DownloadRecipeDetails : MonoBehaviour
 		}
 
 		for (int i = 0; i < json["ingredients"].AsArray.Count; i++) {
-			DetailsPanelScriptText.ingredients.Add((string)json["ingredients"][i]);
+			DetailsPanelScriptText.ingredients.Add(json["ingredients"][i]);
 		}
 
 
 
-		string text =(string)json["description"];
+		string text = json["description"];
 		text = text.Replace ("&nbsp;", " ");
 		text = text.Replace ("<br />", "\n");
 		text = text.Replace ("<br>", "\n");
@@ -82,18 +82,18 @@ public class DownloadRecipeDetails : MonoBehaviour
 		text = text.Replace ("</p>", string.Empty);
 
 		DetailsPanelScriptText.text = text;
-		DetailsPanelScriptText.ratingNote = (float)json["rating"].AsFloat;
+		DetailsPanelScriptText.ratingNote = json["rating"].AsFloat;
 
-		NavigationScriptGUI.categoryText = (string)json["category"];
+		NavigationScriptGUI.categoryText = json["category"];
 
 		routinesDownloadDetailsRunning = "isNotRunning";
 
 		for (int i = 0; i < json["comments"].AsArray.Count; i++) {
 			CommentsScript.comments.Add (new Comment (
-					(string)json ["comments"] [i]["comment_author"],
-					(string)json ["comments"] [i]["comment_date"], 
-					(string)json ["comments"] [i]["comment"], 
-					(string)json ["comments"] [i]["avatar"], defaultAvatar
+					json ["comments"] [i]["comment_author"],
+					json ["comments"] [i]["comment_date"], 
+					json ["comments"] [i]["comment"], 
+					json ["comments"] [i]["avatar"], defaultAvatar
 			)
 			);
 			NavigationScriptGUI.commentsText = "Comentarii(" + (i + 1).ToString () + ")";
@@ -107,7 +107,7 @@ public class DownloadRecipeDetails : MonoBehaviour
 		DetailsImagesGUI.recipePictures.Clear ();
 
 		for (int i = 0; i < json["photos"].AsArray.Count; i++) {
-			www = new WWW((string)json["photos"][i]);
+			www = new WWW(json["photos"][i]);
 			yield return www;
 
 			Texture2D texture = new Texture2D(2, 2);

@@ -159,7 +159,7 @@ public class DetailsPanelScriptText : MonoBehaviour
 
 
 
-			rectMainView = new Rect (Screen.width*left, Screen.height*top, Screen.width*1, Screen.height*height);
+			rectMainView = new Rect (Screen.width*left, Screen.height*top, Screen.width, Screen.height*height);
 
 //DEFINITIA SLIDER BAR
 			GUI.skin.horizontalSlider.fixedHeight = Screen.width * heightScrollBar; 
@@ -395,8 +395,7 @@ public class DetailsPanelScriptText : MonoBehaviour
 			}
 
 			if (speed != 0) {
-				Vector3 newPos = Vector3.MoveTowards (scrollPoz, finishPoz, speed * Time.deltaTime);
-				scrollPoz = newPos;
+				scrollPoz = Vector3.MoveTowards (scrollPoz, finishPoz, speed * Time.deltaTime);
 				lastScrollPoz = scrollPoz.y;
 				speed = Mathf.Lerp (speed, 0f, Time.deltaTime);
 			}

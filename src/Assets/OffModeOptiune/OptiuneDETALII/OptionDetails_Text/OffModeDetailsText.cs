@@ -97,7 +97,7 @@ public class OffModeDetailsText : MonoBehaviour {
 
 			GUI.DrawTexture (new Rect(Screen.width * leftFontSizeIcon,Screen.height * topFontSizeIcon,Screen.width * widthFontSizeIcon,Screen.height * heightFontSizeIcon), fontSizeIconTexture);
 
-			rectMainView = new Rect (Screen.width * left, Screen.height * top, (Screen.width * 1), Screen.height * height);
+			rectMainView = new Rect (Screen.width * left, Screen.height * top, Screen.width, Screen.height * height);
 
 			GUI.skin.horizontalSlider.fixedHeight = Screen.width * heightScrollBar;
 			GUI.skin.horizontalSliderThumb.fixedHeight = Screen.width * heightScrollBar;
@@ -336,9 +336,7 @@ public class OffModeDetailsText : MonoBehaviour {
 
 			if (speed != 0) {
 
-				Vector3 newPoz = Vector3.MoveTowards (scrollPoz, finishPoz, speed * Time.deltaTime);
-
-				scrollPoz = newPoz;
+				scrollPoz = Vector3.MoveTowards (scrollPoz, finishPoz, speed * Time.deltaTime);
 
 				lastScrollPoz = scrollPoz.y;
 

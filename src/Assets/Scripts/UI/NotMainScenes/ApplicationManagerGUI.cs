@@ -344,7 +344,7 @@ public class ApplicationManagerGUI : MonoBehaviour
                 float startAdd2 = 0;
                 height = 0.8f;
 
-                if (GUI.Button(new Rect(Screen.width * leftHomePageBtn, (int)(Screen.height * 0), Screen.width * widthHomePageBtn, Screen.height * heightHomePageBtn), "Caută", butonTempStyle) && !pressedExit)
+                if (GUI.Button(new Rect(Screen.width * leftHomePageBtn, 0, Screen.width * widthHomePageBtn, Screen.height * heightHomePageBtn), "Caută", butonTempStyle) && !pressedExit)
                 {
                     slogan = "Mii de retete pentru tine!";
                     noExist = false;
@@ -506,7 +506,7 @@ public class ApplicationManagerGUI : MonoBehaviour
 
                 for (int i = startIndexRecipes; i < startIndex; i++)
                 {
-                    Rect rect = new Rect(new Rect(Screen.width * leftPanel, Screen.height * topPanel + startH, Screen.width * widhtPanel, Screen.height * heightPanel));
+                    Rect rect = new Rect(Screen.width * leftPanel, Screen.height * topPanel + startH, Screen.width * widhtPanel, Screen.height * heightPanel);
 
                     if (recipes[i].downloadedWasStarted == false)
                     {
