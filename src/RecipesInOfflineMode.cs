@@ -311,11 +311,11 @@ public class RecipesInOfflineMode : MonoBehaviour
 			results[i].recipe_complexity = File.ReadAllText(directories[i]+"/recipe_complexity.txt");
 			results[i].votes_no  = File.ReadAllText(directories[i]+"/votes_no.txt");
 			
-			string[] ingredi = File.ReadAllLines(directories[i]+"/ingredients.txt");
-			for(int j=0;j<ingredi.Length;j++)
+			string[] ingredients = File.ReadAllLines(directories[i]+"/ingredients.txt");
+			for(int j=0;j<ingredients.Length;j++)
 			{
 				
-				results[i].ingredients.Add(ingredi[j]);
+				results[i].ingredients.Add(ingredients[j]);
 			}
 			
 			if(File.ReadAllText(directories[i]+"/main_recipe_image.txt") == "null")
@@ -324,9 +324,9 @@ public class RecipesInOfflineMode : MonoBehaviour
 			}
 			else
 			{
-				byte[] aux1 = File.ReadAllBytes(directories[i]+"/main_recipe_image.txt");
+				byte[] bytes = File.ReadAllBytes(directories[i]+"/main_recipe_image.txt");
 				results[i].picture = new Texture2D(500,375);
-				results[i].picture.LoadImage(aux1);
+				results[i].picture.LoadImage(bytes);
 			}
 			
 			if(File.ReadAllText(directories[i]+"/author_avatar.txt") == "null")
@@ -335,9 +335,9 @@ public class RecipesInOfflineMode : MonoBehaviour
 			}
 			else
 			{
-				byte[] aux2 = File.ReadAllBytes(directories[i]+"/author_avatar.txt");
+				byte[] bytes = File.ReadAllBytes(directories[i]+"/author_avatar.txt");
 				results[i].author_avatar_picture = new Texture2D(500,375);
-				results[i].author_avatar_picture.LoadImage(aux2);
+				results[i].author_avatar_picture.LoadImage(bytes);
 			}
 			
 			directories[i] = directories[i].Replace("\\","/");
@@ -352,9 +352,9 @@ public class RecipesInOfflineMode : MonoBehaviour
 				}
 				else
 				{
-					byte[] aux3 = File.ReadAllBytes(images[j]);
+					byte[] bytes = File.ReadAllBytes(images[j]);
 					results[i].imagesRecipe.Add(new Texture2D(500,375));
-					results[i].imagesRecipe[j].LoadImage(aux3);
+					results[i].imagesRecipe[j].LoadImage(bytes);
 				}
 			}
 			
@@ -373,9 +373,9 @@ public class RecipesInOfflineMode : MonoBehaviour
 				}
 				else
 				{
-					byte[] aux4 = File.ReadAllBytes(comments[j]+"/avatar.txt");
+					byte[] bytes = File.ReadAllBytes(comments[j]+"/avatar.txt");
 					photo = new Texture2D(500,375);
-					photo.LoadImage(aux4);
+					photo.LoadImage(bytes);
 				}
 				
 				results[i].comments.Add(new Comment(File.ReadAllText(comments[j]+"/name.txt"),File.ReadAllText(comments[j]+"/date.txt"),File.ReadAllText(comments[j]+"/text.txt"),photo));

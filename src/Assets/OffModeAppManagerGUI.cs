@@ -131,11 +131,11 @@ public class OffModeAppManagerGUI : MonoBehaviour
 			//calculate the scroll view height
 			heightScrollView = recipes.Count * (Screen.height * 0.5f);
 
-			int rowsToRenderToTheMaxFor3 = recipes.Count < 3 ? recipes.Count : 3;
-			rowsToRenderToTheMaxFor3 += 2 * (int)scrollPoz.y / Screen.height;
-			rowsToRenderToTheMaxFor3 = rowsToRenderToTheMaxFor3 > recipes.Count ? recipes.Count : rowsToRenderToTheMaxFor3;
-			int rowsToRenderToTheMinFor3 = rowsToRenderToTheMaxFor3 < 5 ? 0 : rowsToRenderToTheMaxFor3 - 5;
-			float distanceToTheFirstRow = rowsToRenderToTheMinFor3 * Screen.height * 0.5f;
+			int endIndex = recipes.Count < 3 ? recipes.Count : 3;
+			endIndex += 2 * (int)scrollPoz.y / Screen.height;
+			endIndex = endIndex > recipes.Count ? recipes.Count : endIndex;
+			int startIndex = endIndex < 5 ? 0 : endIndex - 5;
+			float distanceToTheFirstRow = startIndex * Screen.height * 0.5f;
 
 			//this is a computed variable only to help control the onMouse movements
 			rectToScroll = new Rect (Screen.width * left, Screen.height * top, Screen.width * width, Screen.height * height);
@@ -144,16 +144,16 @@ public class OffModeAppManagerGUI : MonoBehaviour
 
 			bool newClick = false; //if in a frame the user puched in rectToScroll set this variable
 
-			for (int i = rowsToRenderToTheMinFor3; i < rowsToRenderToTheMaxFor3; i++) {
+			for (int i = startIndex; i < endIndex; i++) {
 				//compute the area of the panel
 				Rect rectPanel = new Rect (Screen.width * leftPanel, Screen.height * topPanel + distanceToTheFirstRow, Screen.width * widhtPanel, Screen.height * heightPanel);
 				//if mouse down is reached in area to scroll tell that the button was pressed
 				if (Input.GetMouseButtonDown (0) && wasClick == false) {
 					newClick = true;
 
-					Vector2 vect2 = new Vector2 (Input.mousePosition.x, Input.mousePosition.y);
-					vect2.y = Screen.height - vect2.y;
-					if (rectToScrollWithOffset.Contains (GUIUtility.ScreenToGUIPoint (vect2)) && rectPanel.Contains (GUIUtility.ScreenToGUIPoint (vect2))) {
+					Vector2 hit = new Vector2 (Input.mousePosition.x, Input.mousePosition.y);
+					hit.y = Screen.height - hit.y;
+					if (rectToScrollWithOffset.Contains (GUIUtility.ScreenToGUIPoint (hit)) && rectPanel.Contains (GUIUtility.ScreenToGUIPoint (hit))) {
 						buttonWasPressed = true;
 						timeWhenButtonWasPressed = Time.time;
 						indexOfRecipeWasPressed = i;
@@ -167,12 +167,12 @@ public class OffModeAppManagerGUI : MonoBehaviour
 				GUIContent helper = new GUIContent ();
 
 				helper.text = recipes [i].title;
-				float heightEmpty = recipeTitleStyle.CalcHeight (helper, Screen.width * widthRecipeTitle);
+				float heightWithTitle = recipeTitleStyle.CalcHeight (helper, Screen.width * widthRecipeTitle);
 
 				helper.text = string.Empty;
-				float heightOneLine = recipeTitleStyle.CalcHeight (helper, Screen.width * widthRecipeTitle);
+				float heightWithOutTitle = recipeTitleStyle.CalcHeight (helper, Screen.width * widthRecipeTitle);
 
-				if (heightEmpty / heightOneLine > 2) {
+				if (heightWithTitle / heightWithOutTitle > 2) {
 					recipeTitleStyle.fontSize = (int)((Screen.height + Screen.width) / (titleTextSize * 1.2f));
 				} else {
 					recipeTitleStyle.fontSize = (int)((Screen.height + Screen.width) / titleTextSize);

@@ -175,7 +175,7 @@ public class DetailsPanelScriptText : MonoBehaviour
 			scrollPoz = GUI.BeginScrollView(rectMainView, scrollPoz, new Rect(0 , 0, Screen.width * width, heightScrollView));
 			
 	//GUI INDEXPANEL:
-			float tmp = 0;
+			float recTop = 0;
 			//SET Recipe TEXTURE:
 			if (recipeTexture != null) {
 				if (DetailsImagesGUI.recipePictures.Count > 0) {
@@ -186,34 +186,34 @@ public class DetailsPanelScriptText : MonoBehaviour
 				}
 			}
 
-			tmp = tmp + Screen.height * (heightRecText + 0.03f);
+			recTop = recTop + Screen.height * (heightRecText + 0.03f);
 			if (ratingTexture != null) {
-				GUI.DrawTexture (new Rect (Screen.width * leftRT, tmp, Screen.width * widthRT, Screen.height * heightRT), ratingTexture);
+				GUI.DrawTexture (new Rect (Screen.width * leftRT, recTop, Screen.width * widthRT, Screen.height * heightRT), ratingTexture);
 			}
 
 			//NR. VOTURI LABEL
 
-			tmp = tmp + Screen.height * heightRT;
+			recTop = recTop + Screen.height * heightRT;
 
 			votesNrStyle.fontSize = (Screen.width + Screen.height) / 50;
-			GUI.Label (new Rect (Screen.width * leftRT, tmp, Screen.width * widthRT, Screen.height * heightRT), votesNr, votesNrStyle);
-			tmp = tmp + Screen.height * (heightRT + 0.02f);
+			GUI.Label (new Rect (Screen.width * leftRT, recTop, Screen.width * widthRT, Screen.height * heightRT), votesNr, votesNrStyle);
+			recTop = recTop + Screen.height * (heightRT + 0.02f);
 
 			diffucltyTextStyle.fontSize = (Screen.width + Screen.height) / 55;
 			titleAuthorStyle.fontSize = (Screen.width + Screen.height) / 55;
 
 			//Difficulty texture
-			GUI.DrawTexture (new Rect (Screen.width * leftDif, tmp, Screen.width * widthDif, Screen.height * heightDif), difficultyTexture);
-			GUI.Label (new Rect (Screen.width * (leftDif + widthDif), tmp + 0.02f * Screen.width, Screen.width * width, Screen.height * heightDif), 
+			GUI.DrawTexture (new Rect (Screen.width * leftDif, recTop, Screen.width * widthDif, Screen.height * heightDif), difficultyTexture);
+			GUI.Label (new Rect (Screen.width * (leftDif + widthDif), recTop + 0.02f * Screen.width, Screen.width * width, Screen.height * heightDif), 
 				"Dificultate:\n"+ApplicationManagerGUI.recipes [ApplicationManagerGUI.indexOfRecipeWasPressed].recipe_complexity , diffucltyTextStyle);
 			
-			tmp = tmp + Screen.height * heightDif;
+			recTop = recTop + Screen.height * heightDif;
 			//Time texture
-			GUI.DrawTexture (new Rect (Screen.width * leftDif, tmp, Screen.width * widthDif, Screen.height * heightDif), timeTexture);
-			GUI.Label (new Rect (Screen.width * (leftDif + widthDif), tmp + 0.02f * Screen.width, Screen.width * width, Screen.height * heightDif), 
+			GUI.DrawTexture (new Rect (Screen.width * leftDif, recTop, Screen.width * widthDif, Screen.height * heightDif), timeTexture);
+			GUI.Label (new Rect (Screen.width * (leftDif + widthDif), recTop + 0.02f * Screen.width, Screen.width * width, Screen.height * heightDif), 
 				"Timp de preparare:\n" + ApplicationManagerGUI.recipes [ApplicationManagerGUI.indexOfRecipeWasPressed].preparation_minutes + " min" , diffucltyTextStyle);
 			
-			tmp = tmp + Screen.height * heightDif;
+			recTop = recTop + Screen.height * heightDif;
 
 			//Author butonul
 			authorBoxStyle.fontSize = (Screen.width + Screen.height) / 30;
@@ -222,14 +222,14 @@ public class DetailsPanelScriptText : MonoBehaviour
 
 			if (authorTextureIsNull) {
 				if (string.IsNullOrEmpty(ApplicationManagerGUI.recipes [ApplicationManagerGUI.indexOfRecipeWasPressed].author)) {
-					GUI.Box (new Rect (Screen.width * leftDif, tmp, Screen.width * widthDif, Screen.height * heightDif), 
+					GUI.Box (new Rect (Screen.width * leftDif, recTop, Screen.width * widthDif, Screen.height * heightDif), 
 				 		string.Empty, authorBoxStyle);
 				} else {
-					GUI.Box (new Rect (Screen.width * leftDif, tmp, Screen.width * widthDif, Screen.height * heightDif), 
+					GUI.Box (new Rect (Screen.width * leftDif, recTop, Screen.width * widthDif, Screen.height * heightDif), 
 					 	ApplicationManagerGUI.recipes [ApplicationManagerGUI.indexOfRecipeWasPressed].author [0].ToString ().ToUpper (), authorBoxStyle);
 				}
 			} else {
-				GUI.Box (new Rect (Screen.width * leftDif, tmp, Screen.width * widthDif, Screen.height * heightDif), 
+				GUI.Box (new Rect (Screen.width * leftDif, recTop, Screen.width * widthDif, Screen.height * heightDif), 
 				 	string.Empty, authorBoxStyle);
 			}
 			
@@ -239,7 +239,7 @@ public class DetailsPanelScriptText : MonoBehaviour
 				Vector2 vec = new Vector2 (Input.mousePosition.x, Input.mousePosition.y);
 				vec.y = Screen.height - vec.y;
 
-				Rect rectButtonAuthor = new Rect (Screen.width * leftDif, tmp, Screen.width * width, Screen.height * heightDif);
+				Rect rectButtonAuthor = new Rect (Screen.width * leftDif, recTop, Screen.width * width, Screen.height * heightDif);
 
 				if (rectButtonAuthor.Contains(GUIUtility.ScreenToGUIPoint(vec))) {
 					firstPosTapOnTitle = Input.mousePosition;
@@ -268,7 +268,7 @@ public class DetailsPanelScriptText : MonoBehaviour
 				wasTapOnTitle = false;
 			}
 
-			GUI.Label (new Rect (Screen.width * (leftDif + widthDif + 0.01f), tmp + 0.02f * Screen.width, Screen.width * width, Screen.height * heightDif), 
+			GUI.Label (new Rect (Screen.width * (leftDif + widthDif + 0.01f), recTop + 0.02f * Screen.width, Screen.width * width, Screen.height * heightDif), 
 				ApplicationManagerGUI.recipes [ApplicationManagerGUI.indexOfRecipeWasPressed].author+"\n(toate retetele)", titleAuthorStyle);
 
 			//creez textul cu (toate retetele)
@@ -279,18 +279,18 @@ public class DetailsPanelScriptText : MonoBehaviour
 			topLine = titleAuthorStyle.CalcHeight(content, Screen.width * width);
 
 			content.text = "(toate retetele)";
-			float tmp2;
-			titleAuthorStyle.CalcMinMaxWidth(content, out tmp2, out widthLine);
+			float titleNameWidth;
+			titleAuthorStyle.CalcMinMaxWidth(content, out titleNameWidth, out widthLine);
 
 			GUI.DrawTexture(new Rect(leftLine, 
-				tmp + 0.02f * Screen.width + topLine, 
+				recTop + 0.02f * Screen.width + topLine, 
 				widthLine, 
 				Screen.height * heightLine), lineAuthorTexture);
 
 
 
 
-			tmp = tmp + Screen.height * (heightDif + 0.05f);
+			recTop = recTop + Screen.height * (heightDif + 0.05f);
 			textStyle.fontSize = ((Screen.width + Screen.height) / fontSize);
 			
 			textStyle.font = OpenSansRegular;
@@ -298,38 +298,38 @@ public class DetailsPanelScriptText : MonoBehaviour
 			content = new GUIContent ();
 			content.text = "<b>INGREDIENTE:</b>";
 			float textHeight = textStyle.CalcHeight (content, Screen.width * width);
-			GUI.Label (new Rect (0, tmp, Screen.width * width, textHeight), "<b>INGREDIENTE:</b>", textStyle);
-			tmp = tmp + textHeight + Screen.height * 0.01f;
+			GUI.Label (new Rect (0, recTop, Screen.width * width, textHeight), "<b>INGREDIENTE:</b>", textStyle);
+			recTop = recTop + textHeight + Screen.height * 0.01f;
 
-			GUI.DrawTexture (new Rect (0, tmp, Screen.width * width, Screen.height * 0.004f), lineTexture);
+			GUI.DrawTexture (new Rect (0, recTop, Screen.width * width, Screen.height * 0.004f), lineTexture);
 
 			textStyle.font = OpenSansLightItalic;
 			foreach (string ingredient in ingredients) {
-				tmp = tmp + Screen.height * 0.02f;
+				recTop = recTop + Screen.height * 0.02f;
 
 				content.text = ingredient;
 				textHeight = textStyle.CalcHeight (content, Screen.width * width);
-				GUI.Label (new Rect (0, tmp, Screen.width * width, textHeight), ingredient, textStyle);
-				tmp = tmp + textHeight + Screen.height * 0.01f;
-				GUI.DrawTexture (new Rect (0, tmp, Screen.width * width, Screen.height * 0.003f), lineTexture);
+				GUI.Label (new Rect (0, recTop, Screen.width * width, textHeight), ingredient, textStyle);
+				recTop = recTop + textHeight + Screen.height * 0.01f;
+				GUI.DrawTexture (new Rect (0, recTop, Screen.width * width, Screen.height * 0.003f), lineTexture);
 			}
 
 			textStyle.font = OpenSansRegular;
-			tmp = tmp + Screen.height * 0.04f;
+			recTop = recTop + Screen.height * 0.04f;
 			content.text = "<b>MOD DE PREPARARE:</b>";
 			textHeight = textStyle.CalcHeight (content, Screen.width * width);
-			GUI.Label (new Rect (0, tmp, Screen.width * width, textHeight), "<b>MOD DE PREPARARE:</b>", textStyle);
+			GUI.Label (new Rect (0, recTop, Screen.width * width, textHeight), "<b>MOD DE PREPARARE:</b>", textStyle);
 
-			tmp = textHeight + tmp + Screen.height * 0.02f;
+			recTop = textHeight + recTop + Screen.height * 0.02f;
 
 			content.text = text;
 			textHeight = textStyle.CalcHeight (content, Screen.width * width);
 
-			GUI.Label (new Rect (0, tmp, Screen.width * width, textHeight), text, textStyle);
+			GUI.Label (new Rect (0, recTop, Screen.width * width, textHeight), text, textStyle);
 
-			tmp = tmp + Screen.height*0.05f;
+			recTop = recTop + Screen.height*0.05f;
 
-			heightScrollView = tmp + textHeight;
+			heightScrollView = recTop + textHeight;
 
 			GUI.EndScrollView();
 

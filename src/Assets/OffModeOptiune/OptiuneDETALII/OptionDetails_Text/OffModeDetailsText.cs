@@ -136,14 +136,14 @@ public class OffModeDetailsText : MonoBehaviour {
 
 			votesNrStyle.fontSize = (Screen.width + Screen.height) / 50;
 
-			string y = string.Empty;
+			string votesText = string.Empty;
 			if (votesNr == "1") {
-				y = votesNr + " vot";
+				votesText = votesNr + " vot";
 			} else {
-				y = votesNr + " voturi";
+				votesText = votesNr + " voturi";
 			}
 
-			GUI.Label(new Rect(Screen.width * leftRT,recTop, Screen.width * widthRT, Screen.height * heightRT),y,votesNrStyle);
+			GUI.Label(new Rect(Screen.width * leftRT,recTop, Screen.width * widthRT, Screen.height * heightRT),votesText,votesNrStyle);
 			recTop = recTop + Screen.height * (heightRT + 0.02f);
 
 			//difficulty and author

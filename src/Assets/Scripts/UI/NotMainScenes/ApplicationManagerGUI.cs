@@ -341,7 +341,7 @@ public class ApplicationManagerGUI : MonoBehaviour
 
             if (isInHomePage == true)
             {
-                float startAdd2 = 0;
+                float homePageHeight = 0;
                 height = 0.8f;
 
                 if (GUI.Button(new Rect(Screen.width * leftHomePageBtn, 0, Screen.width * widthHomePageBtn, Screen.height * heightHomePageBtn), "Caută", butonTempStyle) && !pressedExit)
@@ -400,7 +400,7 @@ public class ApplicationManagerGUI : MonoBehaviour
                 GUI.DrawTexture(new Rect(Screen.width * leftHomePageIcons, Screen.height * 0.195f, Screen.width * widthHomePageIcons, Screen.height * heightHomePageIcons), bookStyle.normal.background);
 
                 startH += Screen.height * 0.3f;
-                startAdd2 = Screen.height * 0.22f;
+                homePageHeight = Screen.height * 0.22f;
                 GUIContent reclame = new GUIContent();
                 if (internet)
                 {
@@ -432,7 +432,7 @@ public class ApplicationManagerGUI : MonoBehaviour
 
 
                         startH = startH + add + Screen.height * 0.02f;
-                        startAdd2 += add;
+                        homePageHeight += add;
                     }
                 }
                 else
@@ -443,7 +443,7 @@ public class ApplicationManagerGUI : MonoBehaviour
                     var add = boxReclameTempStyle.CalcHeight(reclame, Screen.width * widthSpace);
                     GUI.Box(new Rect(Screen.width * leftSpace, startH, Screen.width * widthSpace, add), reclame.text, boxReclameTempStyle);
                     startH = startH + add + Screen.height * 0.02f;
-                    startAdd2 += add;
+                    homePageHeight += add;
                 }
 
                 recommendationTextStyle.fontSize = (Screen.width + Screen.height) / 40;
@@ -453,9 +453,9 @@ public class ApplicationManagerGUI : MonoBehaviour
                     reclame.text, recommendationTextStyle);
 
                 startH = startH + heightReclame + Screen.height * 0.03f;
-                startAdd2 += heightReclame + Screen.height * 0.03f;
+                homePageHeight += heightReclame + Screen.height * 0.03f;
 
-                heightScrollView += startAdd2;
+                heightScrollView += homePageHeight;
             }
             else
             {
@@ -464,27 +464,27 @@ public class ApplicationManagerGUI : MonoBehaviour
 
             if (recipes.Count > 0)
             {
-                int startIndex = recipes.Count < 3 ? recipes.Count : 3;
-                startIndex += 2 * (int)scrollPoz.y / Screen.height;
-                startIndex = startIndex > recipes.Count ? recipes.Count : startIndex;
+                int endIndex = recipes.Count < 3 ? recipes.Count : 3;
+                endIndex += 2 * (int)scrollPoz.y / Screen.height;
+                endIndex = endIndex > recipes.Count ? recipes.Count : endIndex;
 
-                int startIndexRecipes = startIndex < 5 ? 0 : startIndex - 5;
+                int startIndex = endIndex < 5 ? 0 : endIndex - 5;
 
-                startH += startIndexRecipes * Screen.height * 0.5f;
+                startH += startIndex * Screen.height * 0.5f;
 
 
                 rectToScroll = new Rect(Screen.width * left, Screen.height * top, Screen.width * width, Screen.height * height);
                 Rect rectToCheck = new Rect(rectToScroll);
                 rectToCheck.y = rectToCheck.y + scrollPoz.y - Screen.height * 0.2f;
 
-                pageNR = startIndex / 10 + 1;
+                pageNR = endIndex / 10 + 1;
 
                 bool wasHit = false;
-                if (lastStartIndex != startIndexRecipes)
+                if (lastStartIndex != startIndex)
                 {
-                    lastStartIndex = startIndexRecipes;
+                    lastStartIndex = startIndex;
 
-                    for (int i = 0; i < startIndexRecipes; i++)
+                    for (int i = 0; i < startIndex; i++)
                     {
                         if (recipes[i].picture != defaultTexture)
                         {
@@ -493,7 +493,7 @@ public class ApplicationManagerGUI : MonoBehaviour
                         }
                     }
 
-                    for (int i = startIndex; i < recipes.Count && recipes[i].downloadedWasStarted; i++)
+                    for (int i = endIndex; i < recipes.Count && recipes[i].downloadedWasStarted; i++)
                     {
                         if (recipes[i].picture != defaultTexture)
                         {
@@ -504,7 +504,7 @@ public class ApplicationManagerGUI : MonoBehaviour
                 }
 
 
-                for (int i = startIndexRecipes; i < startIndex; i++)
+                for (int i = startIndex; i < endIndex; i++)
                 {
                     Rect rect = new Rect(Screen.width * leftPanel, Screen.height * topPanel + startH, Screen.width * widhtPanel, Screen.height * heightPanel);
 
