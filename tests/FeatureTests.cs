@@ -3,8 +3,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// One test a job of the app, run as a user runs it: the example's scenes, taps, keys and typed text.
-public class JobTests
+// One test a feature of the app, run as a user runs it: the example's scenes, taps, keys and typed text.
+public class FeatureTests
 {
 	static void AssertShows(App app, params string[] shown)
 	{
